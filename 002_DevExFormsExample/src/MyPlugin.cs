@@ -2,19 +2,11 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using AldaVio.Interfaces;
-using AldaVio.Harness.Structures;
-using AldaVio.HarnessData.Structures;
 using AldaVio;
-using AldaVio.HarnessData;
-using AldaVio.Harness;
-using AldaVio.Drawings;
-using AldaVio.Database;
 
 using AldaVio.Translation;
-using AldaVio.UtilsBase;
 
 using DevExpress.XtraEditors;
-using DevExpress.XtraEditors.Controls;
 
 namespace DevExFormsExample
 {

@@ -1,0 +1,300 @@
+// Stand-in for the AldaVio host program, which no registry serves: the workspace, main window,
+// command line, drawing window and events that the plug-ins use. Not the real host.
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using AldaVio.Delegates;
+using AldaVio.DrawingForm;
+using AldaVio.Interfaces;
+using DevExpress.XtraBars;
+using DevExpress.XtraBars.Docking;
+using DevExpress.XtraBars.Ribbon;
+using DevExpress.XtraTabbedMdi;
+using VectorDraw.Professional.vdCollections;
+using VectorDraw.Professional.vdObjects;
+
+namespace AldaVio.Interfaces
+{
+    public interface IPluginCore
+    {
+        bool HasPermissionToRun(IWorkspace ws, Identity id);
+        void Load(IWorkspace ws);
+        void Unload(IWorkspace ws);
+    }
+
+    public interface IWorkspace
+    {
+        Commands Commands { get; }
+        MainForm MainForm { get; }
+        AppModes AppMode { get; }
+    }
+}
+
+namespace AldaVio.Translation
+{
+    /// <summary>Translation: no tables, so every text stays as it is.</summary>
+    public static class xlate
+    {
+        public static string TR(this string text) => text;
+    }
+}
+
+namespace AldaVio
+{
+    public enum AppModes { Pro, ProState, ProjectsOnly, AM_DESKTOP }
+
+    /// <summary>The user the host runs for.</summary>
+    public class Identity
+    {
+        public string UserName { get; } = Environment.UserName;
+    }
+
+    public class CommandInfo
+    {
+        public string Assembly { get; set; }
+        public string NameSpaceAndClass { get; set; }
+        public string MethodName { get; set; }
+        public string CommandLongName { get; set; }
+        public string CommandAlt { get; set; }
+        public string ShortCut { get; set; }
+    }
+
+    public class Commands
+    {
+        public List<CommandInfo> CommandInfos { get; } = new List<CommandInfo>();
+
+        public void RegisterCommand(CommandInfo ci) => CommandInfos.Add(ci);
+        public void UnRegisterCommand(CommandInfo ci) => CommandInfos.Remove(ci);
+
+        public static bool IsActiveDrawing(Workspace ws, bool showMessage) =>
+            Check(ws.ActiveDrawing != null, showMessage, "This function requires an active drawing");
+
+        public static bool IsActiveProject(Workspace ws, bool showMessage) =>
+            Check(ws.CurrentProjectLocation != null, showMessage, "This function requires an active project");
+
+        static bool Check(bool ok, bool showMessage, string why)
+        {
+            if (!ok && showMessage) MessageBox.Show(why);
+            return ok;
+        }
+
+        /// <summary>Runs the command whose short cut, alternative or long name is name (ignoring case).</summary>
+        internal bool Run(Workspace ws, string name)
+        {
+            bool Is(string s) => string.Equals(s, name, StringComparison.OrdinalIgnoreCase);
+            var ci = CommandInfos.FirstOrDefault(c => Is(c.ShortCut) || Is(c.CommandAlt) || Is(c.CommandLongName));
+            if (ci == null) return false;
+            var assembly = AppDomain.CurrentDomain.GetAssemblies().First(a => !a.IsDynamic &&
+                string.Equals(Path.GetFileName(a.Location), ci.Assembly, StringComparison.OrdinalIgnoreCase));
+            var method = assembly.GetType(ci.NameSpaceAndClass, true).GetMethod(ci.MethodName, BindingFlags.Public | BindingFlags.Static);
+            try { method.Invoke(null, new object[] { ws }); }
+            catch (TargetInvocationException e) { throw e.InnerException; }
+            return true;
+        }
+    }
+
+    public class ApplicationSettings
+    {
+        public string CompanyName { get; set; }
+        public string Address1 { get; set; }
+        public string Address2 { get; set; }
+        public string City { get; set; }
+        public string State { get; set; }
+        public string Zip { get; set; }
+        public string Phone { get; set; }
+        public string Fax { get; set; }
+        public string WebAddress { get; set; }
+    }
+
+    public class Settings
+    {
+        public ApplicationSettings ApplicationSettings { get; } = new ApplicationSettings();
+    }
+
+    public class Workspace : IWorkspace
+    {
+        /// <summary>Reads the mode and company settings of the start; values not given stay empty.</summary>
+        public Workspace(NameValueCollection settings)
+        {
+            AppMode = (AppModes)Enum.Parse(typeof(AppModes), settings["AppMode"] ?? "Pro");
+            foreach (var p in typeof(ApplicationSettings).GetProperties())
+                p.SetValue(Settings.ApplicationSettings, settings[p.Name]);
+            Utilities = new HelperClasses.Utilities(this);
+            MainForm = new MainForm(this);
+        }
+
+        public Commands Commands { get; } = new Commands();
+        public MainForm MainForm { get; }
+        public AppModes AppMode { get; }
+        public Settings Settings { get; } = new Settings();
+        public HelperClasses.Utilities Utilities { get; }
+        public Icon ProgramIcon => SystemIcons.Application;
+
+        public frmDraw ActiveDrawingForm => MainForm.ActiveMdiChild as frmDraw;
+        public vdDocument ActiveDrawing => ActiveDrawingForm?.Document;
+
+        public string CurrentProjectLocation { get; private set; }
+
+        /// <summary>Opens a drawing of the project by name, or a drawing file by path, in a drawing window.</summary>
+        public frmDraw OpenDrawing(string nameOrPath)
+        {
+            var path = CurrentProjectLocation != null && File.Exists(Path.Combine(CurrentProjectLocation, nameOrPath))
+                ? Path.Combine(CurrentProjectLocation, nameOrPath) : nameOrPath;
+            var form = new frmDraw(vdDocument.Open(path)) { MdiParent = MainForm };
+            form.Show();
+            form.Activate();
+            return form;
+        }
+
+        public event WCGenericEventHandler ActiveDrawingQueryContextPopupMenuItems;
+
+        internal void RaiseQueryContextPopupMenuItems(PopupMenu menu) =>
+            ActiveDrawingQueryContextPopupMenuItems?.Invoke(menu, new WCGenericEventArgs());
+    }
+
+    /// <summary>The host's main window: an MDI container with command line, status bar, dock area and tool-window images.</summary>
+    public class MainForm : Form
+    {
+        public MainForm(Workspace ws)
+        {
+            Text = "AldaVio";
+            IsMdiContainer = true;
+            Size = new Size(1200, 800);
+            CommandLine = new CommandLine(ws) { Dock = DockStyle.Bottom, Height = 160 };
+            TheDockManager = new DockManager(ilToolWindow);
+            var explorer = TheDockManager.AddPanel(DockingStyle.Left);
+            explorer.Name = "ProjectExplorer";
+            explorer.Text = "Project Explorer";
+            Controls.Add(TheDockManager.Area);
+            Controls.Add(CommandLine);
+            Controls.Add(ribbonStatusBar1);
+            ribbonStatusBar1.ItemLinks.Add(new BarButtonItem { Caption = "Ready" });
+            ribbonStatusBar1.ItemLinks.Add(new BarButtonItem { Caption = "Mode: " + ws.AppMode });
+            MdiChildActivate += (s, e) => TheTabManager.RaiseSelectedPageChanged(this);
+        }
+
+        public CommandLine CommandLine { get; }
+        public RibbonStatusBar ribbonStatusBar1 = new RibbonStatusBar();
+        public DockManager TheDockManager { get; }
+        public XtraTabbedMdiManager TheTabManager { get; } = new XtraTabbedMdiManager();
+        public ImageList ilToolWindow = new ImageList();
+    }
+
+    /// <summary>The command line: a history and an input box that runs typed commands.</summary>
+    public class CommandLine : UserControl
+    {
+        readonly Workspace ws;
+        public readonly ListBox History = new ListBox { Dock = DockStyle.Fill, HorizontalScrollbar = true };
+        readonly TextBox input = new TextBox { Dock = DockStyle.Bottom };
+
+        public CommandLine(Workspace ws)
+        {
+            this.ws = ws;
+            Controls.Add(History);
+            Controls.Add(input);
+            input.KeyDown += (s, e) =>
+            {
+                if (e.KeyCode != Keys.Enter) return;
+                var text = input.Text;
+                input.Clear();
+                try { Run(text); }
+                catch (Exception ex) { AppendHistory("Error: " + ex.Message); }
+            };
+        }
+
+        public void AppendHistory(string text)
+        {
+            History.Items.Add(text);
+            History.TopIndex = History.Items.Count - 1;
+            Console.WriteLine(text);
+        }
+
+        /// <summary>Runs a built-in command, or a plug-in command by its name, with an optional argument after a space.</summary>
+        public void Run(string line)
+        {
+            var parts = line.Trim().Split(new[] { ' ' }, 2);
+            var argument = parts.Length > 1 ? parts[1].Trim() : null;
+            AppendHistory("Command: " + line.Trim());
+            switch (parts[0].ToLowerInvariant())
+            {
+                case "open": ws.OpenDrawing(argument); break;
+                default:
+                    if (!ws.Commands.Run(ws, parts[0])) AppendHistory("Unknown command: " + parts[0]);
+                    break;
+            }
+        }
+    }
+
+    namespace DrawingForm
+    {
+        /// <summary>The drawing window: lists the figures of the active layout, one line each; the selected lines are the grip selection.</summary>
+        public class frmDraw : Form
+        {
+            readonly ListBox figures = new ListBox { Dock = DockStyle.Fill, SelectionMode = SelectionMode.MultiExtended, HorizontalScrollbar = true };
+
+            public frmDraw(vdDocument document)
+            {
+                Document = document;
+                Text = document.ToString();
+                Controls.Add(figures);
+                document.ActionControl = figures;
+                document.GripSelection = () => GetGripSelection(true);
+                document.Redrawn += (s, e) => ShowFigures();
+                ShowFigures();
+            }
+
+            public vdDocument Document { get; }
+
+            public vdSelection GetGripSelection(bool create)
+            {
+                var selection = new vdSelection("Grips");
+                foreach (var figure in figures.SelectedItems.Cast<VectorDraw.Professional.vdPrimaries.vdFigure>())
+                    selection.AddItem(figure, false, vdSelection.AddItemCheck.Nochecking);
+                return selection;
+            }
+
+            /// <summary>Selects the figures with these handles.</summary>
+            public void Select(params string[] handles)
+            {
+                figures.ClearSelected();
+                for (int i = 0; i < figures.Items.Count; i++)
+                    if (handles.Contains(((VectorDraw.Professional.vdPrimaries.vdFigure)figures.Items[i]).Handle)) figures.SetSelected(i, true);
+            }
+
+            void ShowFigures()
+            {
+                figures.BeginUpdate();
+                figures.Items.Clear();
+                foreach (var figure in Document.ActiveLayOut.Entities) figures.Items.Add(figure);
+                figures.EndUpdate();
+            }
+        }
+    }
+
+    namespace HelperClasses
+    {
+        public class Utilities
+        {
+            readonly Workspace ws;
+            public Utilities(Workspace ws) { this.ws = ws; }
+
+            /// <summary>Sets an attribute that the insert has; one that it lacks is ignored.</summary>
+            public void SafeSetAttributeValue(VectorDraw.Professional.vdFigures.vdInsert insert, string tag, string value)
+            {
+                var attribute = insert.Attributes.FindTagName(tag);
+                if (attribute != null) attribute.ValueString = value;
+            }
+        }
+    }
+
+    namespace Delegates
+    {
+        public class WCGenericEventArgs : EventArgs { }
+        public delegate void WCGenericEventHandler(object sender, WCGenericEventArgs e);
+    }
+}

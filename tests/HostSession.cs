@@ -1,0 +1,74 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using AldaVio;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace AldaVio.Tests
+{
+    /// <summary>
+    /// The host as its start joins it, with the plug-ins of the output folder loaded. A Windows
+    /// Forms timer answers each modal message box or dialog from Answers (OK when empty) and
+    /// records its text in Shown.
+    /// </summary>
+    public sealed class HostSession : IDisposable
+    {
+        public static readonly string Bin = Path.GetDirectoryName(typeof(HostSession).Assembly.Location);
+        static readonly FieldInfo MessageText = typeof(Form).Assembly
+            .GetType("System.Windows.Forms.MessageBox+MessageBoxForm").GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+
+        public readonly List<string> Shown = new List<string>();
+        public readonly Queue<DialogResult> Answers = new Queue<DialogResult>();
+        /// <summary>Called with each dialog before it is answered.</summary>
+        public Action<Form> OnDialog;
+        readonly Timer timer = new Timer { Interval = 50 };
+        public readonly Workspace Ws;
+
+        public HostSession(string mode = "Pro")
+        {
+            timer.Tick += (s, e) =>
+            {
+                foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible && f.DialogResult == DialogResult.None).ToList())
+                {
+                    var isBox = MessageText.DeclaringType.IsInstanceOfType(form);
+                    Shown.Add(isBox ? (string)MessageText.GetValue(form) : form.Text);
+                    if (!isBox) OnDialog?.Invoke(form);
+                    form.DialogResult = Answers.Count > 0 ? Answers.Dequeue() : DialogResult.OK;
+                }
+            };
+            timer.Start();
+            Ws = Host.Program.Start(new NameValueCollection { { "AppMode", mode }, { "CompanyName", "ACME" }, { "City", "Springfield" }, { "State", "IL" }, { "Zip", "62701" }, { "Phone", "555-0100" }, { "Address1", "1 Main St" } }, Bin);
+        }
+
+        public void Run(string command, params DialogResult[] answers)
+        {
+            foreach (var a in answers) Answers.Enqueue(a);
+            Ws.MainForm.CommandLine.Run(command);
+            Application.DoEvents();
+        }
+
+        public List<string> History => Ws.MainForm.CommandLine.History.Items.Cast<string>().ToList();
+
+        /// <summary>A fresh copy of the sample project, so a test may change it.</summary>
+        public static string CopyProject()
+        {
+            var to = Path.Combine(Path.GetTempPath(), "aldavio-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(to);
+            foreach (var file in Directory.GetFiles(Path.Combine(Bin, "sample", "DemoProject")))
+                File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
+            return to;
+        }
+
+        public void Dispose()
+        {
+            Ws.MainForm.Close();
+            timer.Dispose();
+            Ws.MainForm.Dispose();
+        }
+    }
+}
