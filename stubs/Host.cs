@@ -11,10 +11,13 @@ using System.Windows.Forms;
 using AldaVio.Delegates;
 using AldaVio.DrawingForm;
 using AldaVio.Interfaces;
+using AldaVio.ProjectFile.DAL;
 using DevExpress.XtraBars;
 using DevExpress.XtraBars.Docking;
 using DevExpress.XtraBars.Ribbon;
 using DevExpress.XtraTabbedMdi;
+using EntitySpaces.Core;
+using Mono.Data.Sqlite;
 using VectorDraw.Professional.vdCollections;
 using VectorDraw.Professional.vdObjects;
 
@@ -126,6 +129,39 @@ namespace AldaVio
                 p.SetValue(Settings.ApplicationSettings, settings[p.Name]);
             Utilities = new HelperClasses.Utilities(this);
             MainForm = new MainForm(this);
+            DataAccess = new DataAccess(this);
+            esConnection.Register(GlobalEquipmentConnection.Name, Prepare(settings["GlobalDatabase"] ??
+                Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "sample", "global.db3")));
+        }
+
+        /// <summary>The database file, first made from the SQL script beside it (same name, .sql) when it is missing.</summary>
+        static string Prepare(string databaseFile)
+        {
+            if (!File.Exists(databaseFile))
+                using (var connection = new SqliteConnection("Data Source=" + databaseFile))
+                {
+                    connection.Open();
+                    using (var command = new SqliteCommand(File.ReadAllText(Path.ChangeExtension(databaseFile, ".sql")), connection))
+                        command.ExecuteNonQuery();
+                }
+            return databaseFile;
+        }
+
+        public esConnection GlobalEquipmentConnection { get; } = new esConnection { Name = "GlobalEquipment" };
+        public esConnection CurrentProjectConnection { get; private set; }
+        public DataAccess DataAccess { get; }
+        public event WCCurrentProjectChangedDelegate CurrentProjectConnectionChanged;
+
+        /// <summary>Opens the project in a folder: its project.db3, made from project.sql when missing, and its drawings.</summary>
+        public void OpenProject(string folder)
+        {
+            folder = Path.GetFullPath(folder);
+            esConnection.Register("Project", Prepare(Path.Combine(folder, "project.db3")));
+            CurrentProjectConnection = new esConnection { Name = "Project" };
+            CurrentProjectLocation = folder;
+            DataAccess.EmitNeedsRefresh();
+            MainForm.CommandLine.AppendHistory("Opened project " + folder);
+            CurrentProjectConnectionChanged?.Invoke(this, new WCCurrentProjectChangedEventArgs());
         }
 
         public Commands Commands { get; } = new Commands();
@@ -155,6 +191,22 @@ namespace AldaVio
 
         internal void RaiseQueryContextPopupMenuItems(PopupMenu menu) =>
             ActiveDrawingQueryContextPopupMenuItems?.Invoke(menu, new WCGenericEventArgs());
+    }
+
+    /// <summary>The open project's systems, loaded again on each refresh.</summary>
+    public class DataAccess
+    {
+        readonly Workspace ws;
+        public DataAccess(Workspace ws) { this.ws = ws; }
+
+        public SystemsCollection SystemsCollection { get; private set; }
+
+        public void EmitNeedsRefresh()
+        {
+            if (ws.CurrentProjectConnection == null) return;
+            SystemsCollection = new SystemsCollection(ws.CurrentProjectConnection);
+            SystemsCollection.LoadAll();
+        }
     }
 
     /// <summary>The host's main window: an MDI container with command line, status bar, dock area and tool-window images.</summary>
@@ -223,6 +275,7 @@ namespace AldaVio
             switch (parts[0].ToLowerInvariant())
             {
                 case "open": ws.OpenDrawing(argument); break;
+                case "openproject": ws.OpenProject(argument); break;
                 default:
                     if (!ws.Commands.Run(ws, parts[0])) AppendHistory("Unknown command: " + parts[0]);
                     break;
@@ -289,12 +342,30 @@ namespace AldaVio
                 var attribute = insert.Attributes.FindTagName(tag);
                 if (attribute != null) attribute.ValueString = value;
             }
+
+            /// <summary>Shows the project's systems in a grid window, with the system's row and the column current.</summary>
+            public void ZoomShowSystemInDatabase(Systems system, esColumnMetadata column)
+            {
+                var systems = new SystemsCollection(ws.CurrentProjectConnection);
+                systems.LoadAll();
+                var table = new System.Data.DataTable("Systems");
+                foreach (var name in systems.First().Values.Keys) table.Columns.Add(name);
+                foreach (var row in systems) table.Rows.Add(row.Values.Values.ToArray());
+                var grid = new DataGridView { Dock = DockStyle.Fill, DataSource = table, ReadOnly = true };
+                var form = new Form { Text = "Database - Systems", MdiParent = ws.MainForm };
+                form.Controls.Add(grid);
+                form.Show();
+                var index = systems.ToList().FindIndex(s => s.SysNameID == system.SysNameID);
+                grid.CurrentCell = grid.Rows[index].Cells[column.Name];
+            }
         }
     }
 
     namespace Delegates
     {
         public class WCGenericEventArgs : EventArgs { }
+        public class WCCurrentProjectChangedEventArgs : EventArgs { }
+        public delegate void WCCurrentProjectChangedDelegate(object sender, WCCurrentProjectChangedEventArgs e);
         public delegate void WCGenericEventHandler(object sender, WCGenericEventArgs e);
     }
 }

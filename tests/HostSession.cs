@@ -29,8 +29,11 @@ namespace AldaVio.Tests
         readonly Timer timer = new Timer { Interval = 50 };
         public readonly Workspace Ws;
 
-        public HostSession(string mode = "Pro")
+        /// <param name="globalSql">SQL run on a fresh copy of the sample global database.</param>
+        public HostSession(string mode = "Pro", string globalSql = "")
         {
+            var global = Path.Combine(NewFolder(), "global.sql");
+            File.WriteAllText(global, File.ReadAllText(Path.Combine(Bin, "sample", "global.sql")) + globalSql);
             timer.Tick += (s, e) =>
             {
                 foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible && f.DialogResult == DialogResult.None).ToList())
@@ -42,7 +45,7 @@ namespace AldaVio.Tests
                 }
             };
             timer.Start();
-            Ws = Host.Program.Start(new NameValueCollection { { "AppMode", mode }, { "CompanyName", "ACME" }, { "City", "Springfield" }, { "State", "IL" }, { "Zip", "62701" }, { "Phone", "555-0100" }, { "Address1", "1 Main St" } }, Bin);
+            Ws = Host.Program.Start(new NameValueCollection { { "AppMode", mode }, { "GlobalDatabase", Path.ChangeExtension(global, ".db3") }, { "CompanyName", "ACME" }, { "City", "Springfield" }, { "State", "IL" }, { "Zip", "62701" }, { "Phone", "555-0100" }, { "Address1", "1 Main St" } }, Bin);
         }
 
         public void Run(string command, params DialogResult[] answers)
@@ -54,13 +57,16 @@ namespace AldaVio.Tests
 
         public List<string> History => Ws.MainForm.CommandLine.History.Items.Cast<string>().ToList();
 
-        /// <summary>A fresh copy of the sample project, so a test may change it.</summary>
-        public static string CopyProject()
+        static string NewFolder() => Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "aldavio-" + Guid.NewGuid().ToString("N"))).FullName;
+
+        /// <summary>Opens a fresh copy of the sample project, with the SQL run on its file.</summary>
+        public string OpenProject(string projectSql = "")
         {
-            var to = Path.Combine(Path.GetTempPath(), "aldavio-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(to);
+            var to = NewFolder();
             foreach (var file in Directory.GetFiles(Path.Combine(Bin, "sample", "DemoProject")))
                 File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
+            File.AppendAllText(Path.Combine(to, "project.sql"), projectSql);
+            Run("openproject " + to);
             return to;
         }
 
