@@ -182,15 +182,94 @@ namespace AldaVio
             var path = CurrentProjectLocation != null && File.Exists(Path.Combine(CurrentProjectLocation, nameOrPath))
                 ? Path.Combine(CurrentProjectLocation, nameOrPath) : nameOrPath;
             var form = new frmDraw(vdDocument.Open(path)) { MdiParent = MainForm };
+            if (CurrentProjectConnection != null)
+            {
+                var drawings = new DrawingsCollection(CurrentProjectConnection);
+                drawings.Query.Where(drawings.Query.DrawingName == Path.GetFileName(path));
+                if (drawings.Query.Load()) form.DrawingsItem = drawings[0];
+            }
             form.Show();
             form.Activate();
             return form;
         }
 
         public event WCGenericEventHandler ActiveDrawingQueryContextPopupMenuItems;
+        public event ApplyRuleAssignSysNameBeforeEditeDelegate ApplyRuleAssignSysNameBeforeEdit;
+        public event ApplyRuleAssignSysNameAfterEditeDelegate ApplyRuleAssignSysNameAfterEdit;
+
+        /// <summary>The system-name rule: Before, a name unique in the project unless a handler took over, then After.</summary>
+        public void ApplySysNameRule(Systems system)
+        {
+            var e = new ApplySysNameRuleEventArgs { TheSystem = system };
+            ApplyRuleAssignSysNameBeforeEdit?.Invoke(this, e);
+            if (!e.Handled) system.Sysname = UniqueName("SYS-", DataAccess.SystemsCollection?.Select(s => s.Sysname));
+            ApplyRuleAssignSysNameAfterEdit?.Invoke(this, e);
+        }
+
+        static string UniqueName(string prefix, IEnumerable<string> taken)
+        {
+            var names = new HashSet<string>(taken ?? new string[0], StringComparer.OrdinalIgnoreCase);
+            int n = 1;
+            while (names.Contains(prefix + n)) n++;
+            return prefix + n;
+        }
 
         internal void RaiseQueryContextPopupMenuItems(PopupMenu menu) =>
             ActiveDrawingQueryContextPopupMenuItems?.Invoke(menu, new WCGenericEventArgs());
+    }
+
+    public class DisplayPropertyInfo
+    {
+        public DisplayPropertyInfo(Enums.PresetModes preset) { Preset = preset; }
+        public Enums.PresetModes Preset { get; }
+        public int BodyWidth { get; set; }
+        public Enums.CreationModes CreationMode { get; set; }
+        public int StockShapeNumber { get; set; }
+        public vdColor BodyColor { get; set; }
+    }
+
+    public static class ValidateDwg
+    {
+        /// <summary>Gives the drawing the host's default blocks; this stand-in has none to add.</summary>
+        public static void EnsureAldaVioDefaults(vdDocument document, string blocksPath) { }
+    }
+
+    /// <summary>Creates the block of a piece of equipment for a system.</summary>
+    public class CreateBlock
+    {
+        readonly Workspace ws;
+        public CreateBlock(Workspace ws) { this.ws = ws; }
+        public vdDocument VD { get; set; }
+
+        /// <summary>
+        /// A block named after the equipment, with a text for each selected input and output and
+        /// the system's name, alias and location as attributes, inserted at the point. The system
+        /// is named by the rule and, with a project open, added to it.
+        /// </summary>
+        public VectorDraw.Professional.vdFigures.vdInsert CreateBlockInDrawing(bool insert, VectorDraw.Geometry.gPoint point,
+            VectorDraw.Professional.vdPrimaries.vdBlock block, bool applyRules, DisplayPropertyInfo dpi, Systems system, GlobalDataAccess.Equipment equipment)
+        {
+            block = VD.GetBlock(equipment.EquipmentName);
+            var labels = equipment.InputsCollectionByFKEquip.Where(i => i.IsSelected).Select(i => "IN " + i.InputName)
+                .Concat(equipment.OutputsCollectionByFkEquipment.Where(o => o.IsSelected).Select(o => "OUT " + o.OutputName)).ToList();
+            for (int i = 0; i < labels.Count && block.Entities.Count < labels.Count; i++)
+                block.Entities.AddItem(new VectorDraw.Professional.vdFigures.vdText
+                    { TextString = labels[i], InsertionPoint = new VectorDraw.Geometry.gPoint(0, -0.3 * i), Height = 0.2, PenColor = dpi.BodyColor });
+            system.Manufacturer = equipment.FullName;
+            system.EquipmentName = equipment.EquipmentName;
+            ws.ApplySysNameRule(system);
+            if (ws.CurrentProjectConnection != null)
+            {
+                ws.DataAccess.SystemsCollection.AttachEntity(system);
+                ws.DataAccess.SystemsCollection.Save();
+            }
+            var figure = new VectorDraw.Professional.vdFigures.vdInsert { Block = block, InsertionPoint = point };
+            foreach (var a in new[] { ("SysName", system.Sysname), ("Alias", system.Alias), ("Location", system.Location) })
+                figure.Attributes.Add(new VectorDraw.Professional.vdFigures.vdAttrib { TagString = a.Item1, ValueString = a.Item2 });
+            VD.ActiveLayOut.Entities.AddItem(figure);
+            VD.Redraw(true);
+            return figure;
+        }
     }
 
     /// <summary>The open project's systems, loaded again on each refresh.</summary>
@@ -266,18 +345,19 @@ namespace AldaVio
             Console.WriteLine(text);
         }
 
-        /// <summary>Runs a built-in command, or a plug-in command by its name, with an optional argument after a space.</summary>
+        /// <summary>Runs a built-in command with its argument after a space, or a plug-in command by its whole name.</summary>
         public void Run(string line)
         {
-            var parts = line.Trim().Split(new[] { ' ' }, 2);
+            line = line.Trim();
+            var parts = line.Split(new[] { ' ' }, 2);
             var argument = parts.Length > 1 ? parts[1].Trim() : null;
-            AppendHistory("Command: " + line.Trim());
+            AppendHistory("Command: " + line);
             switch (parts[0].ToLowerInvariant())
             {
                 case "open": ws.OpenDrawing(argument); break;
                 case "openproject": ws.OpenProject(argument); break;
                 default:
-                    if (!ws.Commands.Run(ws, parts[0])) AppendHistory("Unknown command: " + parts[0]);
+                    if (!ws.Commands.Run(ws, line)) AppendHistory("Unknown command: " + line);
                     break;
             }
         }
@@ -302,6 +382,9 @@ namespace AldaVio
             }
 
             public vdDocument Document { get; }
+
+            /// <summary>The project's row of this drawing, or null.</summary>
+            public Drawings DrawingsItem { get; set; }
 
             public vdSelection GetGripSelection(bool create)
             {
@@ -329,8 +412,21 @@ namespace AldaVio
         }
     }
 
+    namespace Enums
+    {
+        public enum PresetModes { BlockProperties }
+        public enum CreationModes { WithStockShape, WithoutShape }
+    }
+
     namespace HelperClasses
     {
+        public static class Paths
+        {
+            /// <summary>A folder of the host's support files, e.g. %BLOCKS%.</summary>
+            public static string GetSupportPath(string key) =>
+                Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "support", key.Trim('%'));
+        }
+
         public class Utilities
         {
             readonly Workspace ws;
@@ -366,6 +462,15 @@ namespace AldaVio
         public class WCGenericEventArgs : EventArgs { }
         public class WCCurrentProjectChangedEventArgs : EventArgs { }
         public delegate void WCCurrentProjectChangedDelegate(object sender, WCCurrentProjectChangedEventArgs e);
+
+        public class ApplySysNameRuleEventArgs : EventArgs
+        {
+            public Systems TheSystem { get; set; }
+            public bool Handled { get; set; }
+        }
+
+        public delegate void ApplyRuleAssignSysNameBeforeEditeDelegate(object sender, ApplySysNameRuleEventArgs e);
+        public delegate void ApplyRuleAssignSysNameAfterEditeDelegate(object sender, ApplySysNameRuleEventArgs e);
         public delegate void WCGenericEventHandler(object sender, WCGenericEventArgs e);
     }
 }

@@ -18,12 +18,28 @@ namespace TitleBlockFiller
             return true;
         }
 
+        /// <summary>
+        /// Kept in a field so Unload unregisters the same CommandInfo that Load registered.
+        /// </summary>
+        private CommandInfo ci = null;
+
         public void Load(IWorkspace ws)
         {
+            ci = new CommandInfo();
+            // Assembly, NameSpaceAndClass and MethodName must match this assembly, this class and
+            // the static FillTitleBlocks method below.
+            ci.Assembly = "TitleBlockFiller.Plugin.Dll";
+            ci.NameSpaceAndClass = "TitleBlockFiller.MyPlugin";
+            ci.MethodName = "FillTitleBlocks";
+            ci.CommandLongName = "Fill Title Blocks";
+            ci.CommandAlt = "";
+            ci.ShortCut = "tbf";
+            ws.Commands.RegisterCommand(ci);
         }
 
         public void Unload(IWorkspace ws)
         {
+            ws.Commands.UnRegisterCommand(ci);
         }
 
         public static void FillTitleBlocks(Workspace ws)

@@ -1,0 +1,60 @@
+using System.IO;
+using System.Linq;
+using VectorDraw.Professional.vdFigures;
+using Xunit;
+
+namespace AldaVio.Tests
+{
+    public class DrawingTests
+    {
+        static string Attributes(vdInsert insert) => string.Join(";", insert.Attributes.Select(a => a.TagString + "=" + a.ValueString));
+
+        [Fact]
+        public void BlockCreationInsertsTheFirstImageEquipmentAndAddsTheSystem()
+        {
+            using (var host = new HostSession())
+            {
+                host.Run("tbc");
+                Assert.Equal("This function requires an active drawing", host.Shown.Last());
+                var project = host.OpenProject();
+                host.Run("open Riser.dwg");
+                host.Run("tbc");
+                var insert = (vdInsert)host.Ws.ActiveDrawing.ActiveLayOut.Entities.Last();
+                Assert.Equal("Image Scaler 4K", insert.Block.Name);
+                Assert.Equal("0,0", insert.InsertionPoint.ToString());
+                Assert.Equal(new[] { "IN HDMI In 1", "IN HDMI In 2", "OUT HDMI Out" }, insert.Block.Entities.Cast<vdText>().Select(t => t.TextString));
+                Assert.Equal("SysName=SYS-1;Alias=Alias;Location=Location", Attributes(insert));
+                var systems = new ProjectFile.DAL.SystemsCollection(host.Ws.CurrentProjectConnection);
+                systems.Query.Where(systems.Query.Sysname == "SYS-1");
+                Assert.True(systems.Query.Load());
+                Assert.Equal("Image Scaler 4K", systems[0].EquipmentName);
+            }
+            using (var host = new HostSession(globalSql: "DELETE FROM Equipment WHERE EquipmentName LIKE 'Image%';"))
+            {
+                host.Run("open " + Path.Combine(HostSession.Bin, "sample", "DemoProject", "Riser.dwg"));
+                host.Run("tbc");
+                Assert.Equal("Unable to find equipment named Image%", host.Shown.Last());
+            }
+        }
+
+        [Fact]
+        public void TitleBlocksOfSheetLayoutsAreFilled()
+        {
+            using (var host = new HostSession())
+            {
+                host.Run("tbf");
+                Assert.Equal("Must have an active drawing", host.Shown.Last());
+                host.Run("open " + Path.Combine(HostSession.Bin, "sample", "DemoProject", "Riser.dwg"));
+                host.Run("Fill Title Blocks");
+                Assert.Equal("This function requires an active project", host.Shown.Last());
+                host.OpenProject();
+                host.Run("open Riser.dwg");
+                host.Run("tbf");
+                var layouts = host.Ws.ActiveDrawing.LayOuts;
+                Assert.Equal("Company=ACME;DWG_Number=Riser;DWG_Number2=Riser;Sheet=Riser.dwg;Address=1 Main St;Address2=Springfield, IL 62701 - 555-0100",
+                    Attributes(layouts.Single(l => !l.IsModel).Entities.OfType<vdInsert>().Single()));
+                Assert.Equal("Company=;Sheet=", Attributes(layouts.Single(l => l.IsModel).Entities.OfType<vdInsert>().Single(i => i.Block.Name.Contains("ANSI"))));
+            }
+        }
+    }
+}
