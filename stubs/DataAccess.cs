@@ -135,6 +135,34 @@ namespace AldaVio.ProjectFile.DAL
         public SystemsCollection(esConnection connection) : base(connection) { }
     }
 
+    public class Cables : esEntity
+    {
+        internal override string Table => "Cables";
+        internal override string Key => "CableID";
+        public int? CableID => GetInt("CableID");
+        public string CableNumber { get => GetString("CableNumber"); set => Set("CableNumber", value); }
+        public int? SrcSysNameID { get => GetInt("SrcSysNameID"); set => Set("SrcSysNameID", value); }
+        public int? DestSysNameID { get => GetInt("DestSysNameID"); set => Set("DestSysNameID", value); }
+
+        /// <summary>The source system's name and location, e.g. "SRVR-08/Rack 1".</summary>
+        public string SrcSysNameLocationPair
+        {
+            get
+            {
+                var source = Related<SystemsCollection>("SysNameID", SrcSysNameID).FirstOrDefault();
+                return source == null ? null : source.Sysname + "/" + source.Location;
+            }
+        }
+
+        public override string ToString() => CableNumber ?? "new cable";
+    }
+
+    public class CablesCollection : esEntityCollection<Cables, esDynamicQuery>
+    {
+        public CablesCollection() { }
+        public CablesCollection(esConnection connection) : base(connection) { }
+    }
+
     public class SysnamesCablesSysnames : esEntity
     {
         internal override string Table => "SysnamesCablesSysnames";

@@ -206,6 +206,47 @@ namespace AldaVio
             ApplyRuleAssignSysNameAfterEdit?.Invoke(this, e);
         }
 
+        public event ApplyRuleAssignCableBeforeEditeDelegate ApplyCableNoAssignRuleBeforeEdit;
+        public event ApplyRuleAssignCableAfterEditeDelegate ApplyCableNoAssignRuleAfterEdit;
+        public event BeforeLinkPointersDelegate ActiveDrawingBeforeLinkPointer;
+        public event AfterLinkPointersDelegate ActiveDrawingAfterLinkPointer;
+
+        /// <summary>
+        /// Links the two selected pointers of the active drawing (inserts with a SYSNAME attribute):
+        /// Before, a new project cable from the first to the second system numbered by the cable
+        /// rule, then After.
+        /// </summary>
+        public void LinkPointers()
+        {
+            if (!Commands.IsActiveDrawing(this, true) || !Commands.IsActiveProject(this, true)) return;
+            var pointers = ActiveDrawing.GetGripSelection().OfType<VectorDraw.Professional.vdFigures.vdInsert>()
+                .Where(i => i.Attributes.FindTagName("SYSNAME") != null).ToList();
+            if (pointers.Count != 2)
+            {
+                MessageBox.Show("Select the two pointers to link");
+                return;
+            }
+            var cables = new CablesCollection(CurrentProjectConnection);
+            var cable = cables.AddNew();
+            cable.SrcSysNameID = DataAccess.SystemsCollection.FirstOrDefault(s => s.Sysname == pointers[0].Attributes.FindTagName("SYSNAME").ValueString)?.SysNameID;
+            cable.DestSysNameID = DataAccess.SystemsCollection.FirstOrDefault(s => s.Sysname == pointers[1].Attributes.FindTagName("SYSNAME").ValueString)?.SysNameID;
+            var e = new LinkPointersEventArgs { TheCable = cable, SrcPointer = pointers[0], SrcDocument = ActiveDrawing, DestPointer = pointers[1], DestDocument = ActiveDrawing };
+            ActiveDrawingBeforeLinkPointer?.Invoke(this, e);
+            var rule = new ApplyCableRuleEventArgs { TheCable = cable };
+            ApplyCableNoAssignRuleBeforeEdit?.Invoke(this, rule);
+            if (!rule.Handled)
+            {
+                var all = new CablesCollection(CurrentProjectConnection);
+                all.LoadAll();
+                cable.CableNumber = UniqueName("C-", all.Select(c => c.CableNumber));
+            }
+            ApplyCableNoAssignRuleAfterEdit?.Invoke(this, rule);
+            cables.Save();
+            ActiveDrawingAfterLinkPointer?.Invoke(this, e);
+            MainForm.CommandLine.AppendHistory("Linked with cable " + cable);
+            ActiveDrawing.Redraw(true);
+        }
+
         static string UniqueName(string prefix, IEnumerable<string> taken)
         {
             var names = new HashSet<string>(taken ?? new string[0], StringComparer.OrdinalIgnoreCase);
@@ -356,6 +397,7 @@ namespace AldaVio
             {
                 case "open": ws.OpenDrawing(argument); break;
                 case "openproject": ws.OpenProject(argument); break;
+                case "link": ws.LinkPointers(); break;
                 default:
                     if (!ws.Commands.Run(ws, line)) AppendHistory("Unknown command: " + line);
                     break;
@@ -471,6 +513,27 @@ namespace AldaVio
 
         public delegate void ApplyRuleAssignSysNameBeforeEditeDelegate(object sender, ApplySysNameRuleEventArgs e);
         public delegate void ApplyRuleAssignSysNameAfterEditeDelegate(object sender, ApplySysNameRuleEventArgs e);
+
+        public class ApplyCableRuleEventArgs : EventArgs
+        {
+            public Cables TheCable { get; set; }
+            public bool Handled { get; set; }
+        }
+
+        public delegate void ApplyRuleAssignCableBeforeEditeDelegate(object sender, ApplyCableRuleEventArgs e);
+        public delegate void ApplyRuleAssignCableAfterEditeDelegate(object sender, ApplyCableRuleEventArgs e);
+
+        public class LinkPointersEventArgs : EventArgs
+        {
+            public Cables TheCable { get; set; }
+            public VectorDraw.Professional.vdFigures.vdInsert SrcPointer { get; set; }
+            public vdDocument SrcDocument { get; set; }
+            public VectorDraw.Professional.vdFigures.vdInsert DestPointer { get; set; }
+            public vdDocument DestDocument { get; set; }
+        }
+
+        public delegate void BeforeLinkPointersDelegate(object sender, LinkPointersEventArgs e);
+        public delegate void AfterLinkPointersDelegate(object sender, LinkPointersEventArgs e);
         public delegate void WCGenericEventHandler(object sender, WCGenericEventArgs e);
     }
 }

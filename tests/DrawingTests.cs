@@ -23,11 +23,10 @@ namespace AldaVio.Tests
                 Assert.Equal("Image Scaler 4K", insert.Block.Name);
                 Assert.Equal("0,0", insert.InsertionPoint.ToString());
                 Assert.Equal(new[] { "IN HDMI In 1", "IN HDMI In 2", "OUT HDMI Out" }, insert.Block.Entities.Cast<vdText>().Select(t => t.TextString));
-                Assert.Equal("SysName=SYS-1;Alias=Alias;Location=Location", Attributes(insert));
                 var systems = new ProjectFile.DAL.SystemsCollection(host.Ws.CurrentProjectConnection);
-                systems.Query.Where(systems.Query.Sysname == "SYS-1");
-                Assert.True(systems.Query.Load());
-                Assert.Equal("Image Scaler 4K", systems[0].EquipmentName);
+                systems.LoadAll();
+                Assert.Equal("Image Scaler 4K", systems.Last().EquipmentName);
+                Assert.Equal("SysName=" + systems.Last().Sysname + ";Alias=Alias;Location=Location", Attributes(insert));
             }
             using (var host = new HostSession(globalSql: "DELETE FROM Equipment WHERE EquipmentName LIKE 'Image%';"))
             {

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using AldaVio.Interfaces;
 
-using AldaVio10;
-using AldaVio.WSAdapters;
 using AldaVio.Delegates;
 using AldaVio.ProjectFile.DAL;
 using System.Windows.Forms;
