@@ -22,6 +22,25 @@ namespace DevExpress.XtraEditors
     }
 
     public class XtraForm : Form { }
+    public class CheckEdit : CheckBox { }
+
+    /// <summary>A text editor with a [...] button.</summary>
+    public class ButtonEdit : UserControl
+    {
+        readonly TextBox box = new TextBox { Dock = DockStyle.Fill };
+
+        public ButtonEdit()
+        {
+            var button = new Button { Text = "...", Dock = DockStyle.Right, Width = 30 };
+            button.Click += (s, e) => ButtonClick?.Invoke(this, e);
+            Controls.Add(box);
+            Controls.Add(button);
+            Height = box.Height;
+        }
+
+        public override string Text { get => box.Text; set => box.Text = value; }
+        public event EventHandler ButtonClick;
+    }
 }
 
 namespace DevExpress.XtraBars

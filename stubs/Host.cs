@@ -181,7 +181,7 @@ namespace AldaVio
         {
             var path = CurrentProjectLocation != null && File.Exists(Path.Combine(CurrentProjectLocation, nameOrPath))
                 ? Path.Combine(CurrentProjectLocation, nameOrPath) : nameOrPath;
-            var form = new frmDraw(vdDocument.Open(path)) { MdiParent = MainForm };
+            var form = new frmDraw(vdDocument.Open(path), this) { MdiParent = MainForm };
             if (CurrentProjectConnection != null)
             {
                 var drawings = new DrawingsCollection(CurrentProjectConnection);
@@ -412,8 +412,9 @@ namespace AldaVio
         {
             readonly ListBox figures = new ListBox { Dock = DockStyle.Fill, SelectionMode = SelectionMode.MultiExtended, HorizontalScrollbar = true };
 
-            public frmDraw(vdDocument document)
+            public frmDraw(vdDocument document, Workspace ws)
             {
+                figures.MouseUp += (s, e) => { if (e.Button == MouseButtons.Right) QueryContextMenu(ws, e.Location); };
                 Document = document;
                 Text = document.ToString();
                 Controls.Add(figures);
@@ -424,6 +425,16 @@ namespace AldaVio
             }
 
             public vdDocument Document { get; }
+
+            /// <summary>The drawing's context menu, which plug-ins fill on each right click.</summary>
+            public PopupMenu PopupMenu { get; } = new PopupMenu(new BarManager());
+
+            /// <summary>A right click: the plug-ins add their items, then the menu is shown.</summary>
+            public void QueryContextMenu(Workspace ws, Point location)
+            {
+                ws.RaiseQueryContextPopupMenuItems(PopupMenu);
+                PopupMenu.ShowPopup(figures, location);
+            }
 
             /// <summary>The project's row of this drawing, or null.</summary>
             public Drawings DrawingsItem { get; set; }

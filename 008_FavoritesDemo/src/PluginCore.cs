@@ -21,6 +21,8 @@ namespace FavoritesDemo
         DevExpress.XtraBars.BarButtonItem buttonItem = null;
         AldaVio.Workspace workSpace = null;
         private Guid panelGuid;
+        // Kept so Unload unregisters the same CommandInfo that Load registered.
+        CommandInfo ci = null;
         #endregion Private members
 
         #region Public properties
@@ -108,6 +110,17 @@ namespace FavoritesDemo
 
             // Initialize the control
             myControl.InitializeControl();
+
+            ci = new CommandInfo();
+            // Assembly, NameSpaceAndClass and MethodName must match this assembly, this class and
+            // the static ShowFavoritesDemo method below.
+            ci.Assembly = "FavoritesDemo.Plugin.Dll";
+            ci.NameSpaceAndClass = "FavoritesDemo.PluginCore";
+            ci.MethodName = "ShowFavoritesDemo";
+            ci.CommandLongName = "Show Favorites Demo";
+            ci.CommandAlt = "";
+            ci.ShortCut = "favs";
+            ws.Commands.RegisterCommand(ci);
         }
 
         /// <summary>
@@ -123,6 +136,8 @@ namespace FavoritesDemo
                                 new WCGenericEventHandler(PluginCore_ActiveDrawingQueryContextPopupMenuItems);
             ((AldaVio.Workspace)ws).MainForm.TheTabManager.SelectedPageChanged -=
                                       new EventHandler(TheTabManager_SelectedPageChanged);
+
+            ws.Commands.UnRegisterCommand(ci);
 
             // Dispose the control
             myControl.Hide();
