@@ -94,6 +94,7 @@ namespace AldaVio.ProjectFile.DAL
         internal override string Table => "Drawings";
         internal override string Key => "DrawingID";
         public int? DrawingID => GetInt("DrawingID");
+        public Guid? DrawingGUID => GetGuid("DrawingGUID");
         public string DrawingName { get => GetString("DrawingName"); set => Set("DrawingName", value); }
     }
 
@@ -115,6 +116,7 @@ namespace AldaVio.ProjectFile.DAL
         internal override string Table => "Systems";
         internal override string Key => "SysNameID";
         public int? SysNameID => GetInt("SysNameID");
+        public Guid? SysNameGUID => GetGuid("SysNameGUID");
         public string Sysname { get => GetString("SysName"); set => Set("SysName", value); }
         public string Alias { get => GetString("Alias"); set => Set("Alias", value); }
         public string Location { get => GetString("Location"); set => Set("Location", value); }
@@ -122,11 +124,14 @@ namespace AldaVio.ProjectFile.DAL
         public string EquipmentName { get => GetString("EquipmentName"); set => Set("EquipmentName", value); }
         public string User4 { get => GetString("User4"); set => Set("User4", value); }
         public SysnamesCablesSysnamesCollection SysnamesCablesSysnamesCollectionBySysNameID => Related<SysnamesCablesSysnamesCollection>("SysNameID", SysNameID);
+        public SysnamesDrawingsSysnamesCollection SysnamesDrawingsSysnamesCollectionBySysNameID => Related<SysnamesDrawingsSysnamesCollection>("SysNameID", SysNameID);
     }
 
     public class SystemsQuery : esDynamicQuery
     {
         public esQueryItem Sysname => Item("SysName");
+        public esQueryItem Alias => Item("Alias");
+        public esQueryItem Location => Item("Location");
     }
 
     public class SystemsCollection : esEntityCollection<Systems, SystemsQuery>
@@ -140,6 +145,8 @@ namespace AldaVio.ProjectFile.DAL
         internal override string Table => "Cables";
         internal override string Key => "CableID";
         public int? CableID => GetInt("CableID");
+        public Guid? CableGUID => GetGuid("CableGUID");
+        public CablesDrawingsCablesCollection CablesDrawingsCablesCollectionByCableID => Related<CablesDrawingsCablesCollection>("CableID", CableID);
         public string CableNumber { get => GetString("CableNumber"); set => Set("CableNumber", value); }
         public int? SrcSysNameID { get => GetInt("SrcSysNameID"); set => Set("SrcSysNameID", value); }
         public int? DestSysNameID { get => GetInt("DestSysNameID"); set => Set("DestSysNameID", value); }
@@ -157,7 +164,12 @@ namespace AldaVio.ProjectFile.DAL
         public override string ToString() => CableNumber ?? "new cable";
     }
 
-    public class CablesCollection : esEntityCollection<Cables, esDynamicQuery>
+    public class CablesQuery : esDynamicQuery
+    {
+        public esQueryItem CableNumber => Item("CableNumber");
+    }
+
+    public class CablesCollection : esEntityCollection<Cables, CablesQuery>
     {
         public CablesCollection() { }
         public CablesCollection(esConnection connection) : base(connection) { }
@@ -168,9 +180,20 @@ namespace AldaVio.ProjectFile.DAL
         internal override string Table => "SysnamesCablesSysnames";
         internal override string Key => "ID";
         public string CableNumber => GetString("CableNumber");
+        public string SysName => GetString("SysName");
     }
 
-    public class SysnamesCablesSysnamesCollection : esEntityCollection<SysnamesCablesSysnames, esDynamicQuery> { }
+    public class SysnamesCablesSysnamesQuery : esDynamicQuery
+    {
+        public esQueryItem CableNumber => Item("CableNumber");
+        public esQueryItem SysName => Item("SysName");
+    }
+
+    public class SysnamesCablesSysnamesCollection : esEntityCollection<SysnamesCablesSysnames, SysnamesCablesSysnamesQuery>
+    {
+        public SysnamesCablesSysnamesCollection() { }
+        public SysnamesCablesSysnamesCollection(esConnection connection) : base(connection) { }
+    }
 
     public class CablesDrawingsCables : esEntity
     {

@@ -55,6 +55,11 @@ namespace AldaVio.Tests
             Application.DoEvents();
         }
 
+        /// <summary>A double click on a tree node, through the tree's own event.</summary>
+        public static void DoubleClick(TreeView tree, TreeNode node) =>
+            typeof(TreeView).GetMethod("OnNodeMouseDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(tree, new object[] { new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 2, 0, 0) });
+
         public List<string> History => Ws.MainForm.CommandLine.History.Items.Cast<string>().ToList();
 
         static string NewFolder() => Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "aldavio-" + Guid.NewGuid().ToString("N"))).FullName;

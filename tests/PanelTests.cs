@@ -12,12 +12,12 @@ namespace AldaVio.Tests
     {
         static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(o);
 
-        /// <summary>The panel's place: it is tabbed right after ProjectExplorer, and the command shows it.</summary>
+        /// <summary>The panel is a tab beside ProjectExplorer, with an image, and the command shows it.</summary>
         internal static DockPanel ShowPanel(HostSession host, string name, string command)
         {
             var panel = host.Ws.MainForm.TheDockManager.Panels[name];
             var area = (TabControl)panel.Parent;
-            Assert.Equal(area.TabPages.IndexOf(host.Ws.MainForm.TheDockManager.Panels["ProjectExplorer"]) + 1, area.TabPages.IndexOf(panel));
+            Assert.Same(area, host.Ws.MainForm.TheDockManager.Panels["ProjectExplorer"].Parent);
             Assert.True(panel.ImageIndex >= 0);
             host.Run(command);
             Assert.Same(panel, area.SelectedTab);
@@ -28,7 +28,10 @@ namespace AldaVio.Tests
         public void FavoritesAreWrittenListedAndInserted()
         {
             using (var desktop = new HostSession("AM_DESKTOP"))
+            {
                 Assert.Null(desktop.Ws.MainForm.TheDockManager.Panels["FavoritesDemo"]);
+                Assert.Null(desktop.Ws.MainForm.TheDockManager.Panels["SearchDemo"]);
+            }
             using (var host = new HostSession("ProjectsOnly"))
             {
                 var panel = ShowPanel(host, "FavoritesDemo", "favs");
@@ -58,8 +61,7 @@ namespace AldaVio.Tests
                 Assert.Equal(new[] { "ANSI-B-TITLE.dwg", "POINTER.dwg" }, tree.Nodes[2].Nodes.Cast<TreeNode>().Select(n => n.Text));
 
                 var pointer = tree.Nodes[2].Nodes.Cast<TreeNode>().Single(n => n.Text == "POINTER.dwg");
-                typeof(TreeView).GetMethod("OnNodeMouseDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic)
-                    .Invoke(tree, new object[] { new TreeNodeMouseClickEventArgs(pointer, MouseButtons.Left, 2, 0, 0) });
+                HostSession.DoubleClick(tree, pointer);
                 var inserted = (VectorDraw.Professional.vdFigures.vdInsert)host.Ws.ActiveDrawing.ActiveLayOut.Entities.Last();
                 Assert.Equal("POINTER", inserted.Block.Name);
                 Assert.Equal("0,0", inserted.InsertionPoint.ToString());
@@ -104,6 +106,52 @@ namespace AldaVio.Tests
                 host.Answers.Enqueue(DialogResult.Yes);
                 add();
                 Assert.StartsWith("LAYOUT\tModel", File.ReadAllText(existing));
+            }
+        }
+
+        static TreeView Search(DockPanel panel, string text)
+        {
+            var search = panel.Controls[0];
+            search.Controls.OfType<TextBox>().Single().Text = text;
+            search.Controls.OfType<Button>().Single().PerformClick();
+            return search.Controls.OfType<TreeView>().Single();
+        }
+
+        static string[] Found(TreeView tree, string category) =>
+            tree.Nodes[category]?.Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray() ?? new string[0];
+
+        [Fact]
+        public void SearchListsResultsByCategoryAndGoesToThem()
+        {
+            using (var host = new HostSession())
+            {
+                var panel = ShowPanel(host, "SearchDemo", "srch");
+                Assert.Equal("Search - Demo", panel.Text);
+                var tree = Search(panel, "Image");
+                foreach (var category in new[] { "Project Cables", "Project Systems", "Project Drawings", "Unassigned Cables", "Unassigned Systems", "Cables By System", "Cables By Drawing", "Systems By Drawing" })
+                    Assert.Equal(new[] { "{No Project Loaded}" }, Found(tree, category));
+                Assert.Equal(new[] { "Northwind Video Image Scaler 4K", "Northwind Video Image Switcher" }, Found(tree, "Global Equipment"));
+                Assert.Equal(new[] { "Northwind Video" }, Found(Search(panel, "north"), "Global Manufacturers"));
+
+                host.OpenProject();
+                tree = Search(panel, "01");
+                Assert.Equal(new[] { "C-101" }, Found(tree, "Project Cables"));
+                Assert.Equal(new[] { "AMP-01", "SW-01" }, Found(tree, "Project Systems"));
+                Assert.Equal(new[] { "S:SRVR-08>ETH1 To D:SW-01>P1 (Riser.dwg)", "S:SW-01>P2 To D:AMP-01>NET (Rack.dwg)" }, Found(tree, "Cables By Drawing"));
+                Assert.Equal(new[] { "SysName: SW-01 (Rack.dwg)", "SysName: SW-01 (Riser.dwg)" }, Found(tree, "Systems By Drawing"));
+                Assert.Equal(new[] { "SysName: AMP-01 Cable: C-102", "SysName: AMP-01 Cable: C-103", "SysName: SRVR-08 Cable: C-101", "SysName: SW-01 Cable: C-101", "SysName: SW-01 Cable: C-102" }, Found(tree, "Cables By System"));
+                Assert.Equal(new[] { "AMP-01" }, Found(tree, "Unassigned Systems"));
+                Assert.Empty(Found(tree, "Unassigned Cables"));
+                Assert.Equal(new[] { "C-103" }, Found(Search(panel, "C-10"), "Unassigned Cables"));
+                Assert.Equal(new[] { "Rack.dwg (Rack.dwg)" }, Found(Search(panel, "rack"), "Project Drawings"));
+
+                tree = Search(panel, "01");
+                HostSession.DoubleClick(tree, tree.Nodes["Cables By Drawing"].Nodes[1]);
+                Assert.Equal("Rack.dwg", host.Ws.ActiveDrawing.ToString());
+                Assert.Equal("2", host.Ws.ActiveDrawing.GetGripSelection().Single().Handle);
+                HostSession.DoubleClick(tree, tree.Nodes["Project Systems"].Nodes[1]);
+                var grid = host.Ws.MainForm.MdiChildren.Single(f => f.Text == "Database - Systems").Controls.OfType<DataGridView>().Single();
+                Assert.Equal("SW-01", grid.CurrentCell.Value);
             }
         }
     }

@@ -18,6 +18,8 @@ namespace AldaVio.Search
         ucSearch myControl;
 
         private Guid panelGuid;
+        // Kept so Unload unregisters the same CommandInfo that Load registered.
+        private CommandInfo ci = null;
         private DockPanel searchPanel;
         public DockPanel SearchPanel { get { return searchPanel; } }
 
@@ -73,21 +75,33 @@ namespace AldaVio.Search
             myControl.WorkSpace = (Workspace)ws;
             SearchPanel.Controls.Add(myControl);
             myControl.Dock = DockStyle.Fill;
+
+            ci = new CommandInfo();
+            // Assembly, NameSpaceAndClass and MethodName must match this assembly, this class and
+            // the static ShowSearchDemo method below.
+            ci.Assembly = "AldaVio.Search.Plugin.Dll";
+            ci.NameSpaceAndClass = "AldaVio.Search.MyPlugin";
+            ci.MethodName = "ShowSearchDemo";
+            ci.CommandLongName = "Show Search Demo";
+            ci.CommandAlt = "";
+            ci.ShortCut = "srch";
+            ws.Commands.RegisterCommand(ci);
         }
 
         public void Unload(IWorkspace ws)
         {
             // Only the control is disposed; the dock panel stays so its layout is kept for the
             // next load.
+            ws.Commands.UnRegisterCommand(ci);
             myControl.Hide();
             myControl.Dispose();
         }
 
         public static void ShowSearchDemo(Workspace ws)
         {
-            // Looks up the panel by the name "Search", not the "SearchDemo" name given in Load.
-            ws.MainForm.TheDockManager.Panels["Search"].Visibility = DockVisibility.Visible;
-            ws.MainForm.TheDockManager.Panels["Search"].Show();
+            // Looks up the panel by the name "SearchDemo" given in Load.
+            ws.MainForm.TheDockManager.Panels["SearchDemo"].Visibility = DockVisibility.Visible;
+            ws.MainForm.TheDockManager.Panels["SearchDemo"].Show();
         }
     }
 }
