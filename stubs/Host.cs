@@ -52,10 +52,7 @@ namespace AldaVio
     public enum AppModes { Pro, ProState, ProjectsOnly, AM_DESKTOP }
 
     /// <summary>The user the host runs for.</summary>
-    public class Identity
-    {
-        public string UserName { get; } = Environment.UserName;
-    }
+    public class Identity { }
 
     public class CommandInfo
     {
@@ -261,8 +258,7 @@ namespace AldaVio
 
     public class DisplayPropertyInfo
     {
-        public DisplayPropertyInfo(Enums.PresetModes preset) { Preset = preset; }
-        public Enums.PresetModes Preset { get; }
+        public DisplayPropertyInfo(Enums.PresetModes preset) { }
         public int BodyWidth { get; set; }
         public Enums.CreationModes CreationMode { get; set; }
         public int StockShapeNumber { get; set; }
@@ -417,6 +413,7 @@ namespace AldaVio
                 figures.MouseUp += (s, e) => { if (e.Button == MouseButtons.Right) QueryContextMenu(ws, e.Location); };
                 Document = document;
                 Text = document.ToString();
+                Size = new Size(640, 420);
                 Controls.Add(figures);
                 document.ActionControl = figures;
                 document.GripSelection = () => GetGripSelection(true);

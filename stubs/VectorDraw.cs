@@ -54,8 +54,7 @@ namespace VectorDraw.Professional.vdCollections
         public enum AddItemCheck { Nochecking, RemoveInVisibleEntities }
 
         readonly List<vdFigure> items = new List<vdFigure>();
-        public vdSelection(string name) { Name = name; }
-        public string Name { get; }
+        public vdSelection(string name) { }
         public int Count => items.Count;
         public void AddItem(vdFigure figure, bool checkDuplicates, AddItemCheck check) => items.Add(figure);
         public IEnumerator<vdFigure> GetEnumerator() => items.GetEnumerator();

@@ -68,7 +68,7 @@ namespace AldaVio.Tests
         public string OpenProject(string projectSql = "")
         {
             var to = NewFolder();
-            foreach (var file in Directory.GetFiles(Path.Combine(Bin, "sample", "DemoProject")))
+            foreach (var file in Directory.GetFiles(Path.Combine(Bin, "sample", "DemoProject")).Where(f => !f.EndsWith(".db3")))
                 File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
             File.AppendAllText(Path.Combine(to, "project.sql"), projectSql);
             Run("openproject " + to);
