@@ -225,8 +225,10 @@ namespace AldaVio
             }
             var cables = new CablesCollection(CurrentProjectConnection);
             var cable = cables.AddNew();
-            cable.SrcSysNameID = DataAccess.SystemsCollection.FirstOrDefault(s => s.Sysname == pointers[0].Attributes.FindTagName("SYSNAME").ValueString)?.SysNameID;
-            cable.DestSysNameID = DataAccess.SystemsCollection.FirstOrDefault(s => s.Sysname == pointers[1].Attributes.FindTagName("SYSNAME").ValueString)?.SysNameID;
+            int? SystemOf(VectorDraw.Professional.vdFigures.vdInsert pointer) =>
+                DataAccess.SystemsCollection.FirstOrDefault(s => s.Sysname == pointer.Attributes.FindTagName("SYSNAME").ValueString)?.SysNameID;
+            cable.SrcSysNameID = SystemOf(pointers[0]);
+            cable.DestSysNameID = SystemOf(pointers[1]);
             var e = new LinkPointersEventArgs { TheCable = cable, SrcPointer = pointers[0], SrcDocument = ActiveDrawing, DestPointer = pointers[1], DestDocument = ActiveDrawing };
             ActiveDrawingBeforeLinkPointer?.Invoke(this, e);
             var rule = new ApplyCableRuleEventArgs { TheCable = cable };
