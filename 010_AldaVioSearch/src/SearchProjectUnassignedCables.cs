@@ -1,8 +1,4 @@
-using System;
-
 using AldaVio.ProjectFile.DAL;
-
-using EntitySpaces.DynamicQuery;
 
 using AldaVio;
 
@@ -20,51 +16,21 @@ namespace AldaVio.Search
             workSpace = ws;
         }
 
+        /// <summary>
+        /// The matches of SearchProjectCables, keeping those that stand on no drawing.
+        /// </summary>
         public SearchResults GetSearchResults(string searchText, SearchResults resultsToAddTo)
         {
-            SearchResults theResults = resultsToAddTo;
-
-            SearchResult newResult = null;
-
-            CablesCollection c = new CablesCollection(workSpace.CurrentProjectConnection);
-
-            // add % char around.
-            searchText = string.Format("%{0}%", searchText);
-
-            #region Setup Query
-
-            // setup where clause
-            c.Query.es.DefaultConjunction = esConjunction.Or;
-            c.Query.Where(c.Query.CableNumber.Like(searchText));
-
-            // then setup the order by statement
-            c.Query.OrderBy(c.Query.CableNumber, esOrderByDirection.Ascending);
-
-            #endregion
-
-            if (c.Query.Load())
+            foreach (SearchResult res in new SearchProjectCables(workSpace).GetSearchResults(searchText, new SearchResults()))
             {
-                foreach (Cables row in c)
-                {
-                    // A cable placed on any drawing is assigned, so it is left out.
-                    if (row.CablesDrawingsCablesCollectionByCableID.Count > 0) continue;
+                // A cable placed on any drawing is assigned, so it is left out.
+                if (((Cables)res.Obj).CablesDrawingsCablesCollectionByCableID.Count > 0) continue;
 
-                    newResult = new SearchResult();
-                    newResult.Category = "Unassigned Cables";
-                    newResult.Guid = row.CableGUID.Value;
-                    newResult.Handle = string.Empty;
-
-                    newResult.Name = row.CableNumber;
-
-                    newResult.DrawingName = string.Empty;
-
-                    newResult.Obj = row;
-
-                    theResults.Add(newResult);
-                }
+                res.Category = "Unassigned Cables";
+                resultsToAddTo.Add(res);
             }
 
-            return theResults;
+            return resultsToAddTo;
         }
     }
 }
