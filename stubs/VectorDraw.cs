@@ -69,6 +69,7 @@ namespace VectorDraw.Professional.vdPrimaries
     public abstract class vdFigure
     {
         public string Handle { get; set; }
+        public gPoint InsertionPoint { get; set; } = new gPoint(0, 0);
         public vdObjects.vdColor PenColor { get; set; }
         protected vdObjects.vdDocument Document;
 
@@ -108,7 +109,6 @@ namespace VectorDraw.Professional.vdFigures
     public class vdText : vdFigure
     {
         public string TextString { get; set; }
-        public gPoint InsertionPoint { get; set; } = new gPoint(0, 0);
         public double Height { get; set; } = 1;
 
         public override string ToString() =>
@@ -132,7 +132,6 @@ namespace VectorDraw.Professional.vdFigures
     public class vdInsert : vdFigure
     {
         public vdBlock Block { get; set; }
-        public gPoint InsertionPoint { get; set; } = new gPoint(0, 0);
         public vdAttribs Attributes { get; private set; } = new vdAttribs();
 
         public override vdFigure Clone(vdObjects.vdDocument document)
@@ -179,9 +178,7 @@ namespace VectorDraw.Professional.vdObjects
             foreach (var figure in selection)
             {
                 var copy = figure.Clone(written);
-                var at = copy is vdInsert i ? i.InsertionPoint : ((vdText)copy).InsertionPoint;
-                var moved = new gPoint(at.x - basePoint.x, at.y - basePoint.y);
-                if (copy is vdInsert ins) ins.InsertionPoint = moved; else ((vdText)copy).InsertionPoint = moved;
+                copy.InsertionPoint = new gPoint(copy.InsertionPoint.x - basePoint.x, copy.InsertionPoint.y - basePoint.y);
                 written.ActiveLayOut.Entities.AddItem(copy);
             }
             written.SaveAs(path);

@@ -1,4 +1,5 @@
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 
@@ -20,8 +21,9 @@ namespace FavoritesDemo
             ceUser = Row(1, "User", folders[1], out beUser);
             ceProject = Row(2, "Project", folders[2], out beProject);
             ceProject.Enabled = beProject.Enabled = ceProject.Checked = folders[2] != null;
-            AcceptButton = Button("OK", DialogResult.OK, 340);
-            CancelButton = Button("Cancel", DialogResult.Cancel, 430);
+            var buttons = AddOkCancel(this);
+            AcceptButton = buttons[0];
+            CancelButton = buttons[1];
         }
 
         CheckEdit Row(int row, string text, string folder, out ButtonEdit path)
@@ -39,11 +41,13 @@ namespace FavoritesDemo
             return check;
         }
 
-        Button Button(string text, DialogResult result, int x)
+        /// <summary>OK and Cancel at the form's bottom right.</summary>
+        internal static Button[] AddOkCancel(Form form)
         {
-            var button = new Button { Text = text, DialogResult = result, Location = new Point(x, ClientSize.Height - 35) };
-            Controls.Add(button);
-            return button;
+            var buttons = new[] { ("OK", DialogResult.OK), ("Cancel", DialogResult.Cancel) }.Select((b, i) =>
+                new Button { Text = b.Item1, DialogResult = b.Item2, Location = new Point(form.ClientSize.Width - 180 + i * 90, form.ClientSize.Height - 35) }).ToArray();
+            form.Controls.AddRange(buttons);
+            return buttons;
         }
     }
 
@@ -65,8 +69,7 @@ namespace FavoritesDemo
                     if (dialog.ShowDialog(this) == DialogResult.OK) edit.Text = dialog.FileName;
             };
             Controls.Add(edit);
-            foreach (var b in new[] { ("OK", DialogResult.OK, 340), ("Cancel", DialogResult.Cancel, 430) })
-                Controls.Add(new Button { Text = b.Item1, DialogResult = b.Item2, Location = new Point(b.Item3, 75) });
+            frmSelectSwitch.AddOkCancel(this);
         }
 
         public string EditValue => edit.Text;
