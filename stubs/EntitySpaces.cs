@@ -144,6 +144,8 @@ namespace EntitySpaces.Core
         internal void Save(SqliteConnection connection)
         {
             if (!IsAdded && Modified.Count == 0) return;
+            var guid = GetType().GetProperties().FirstOrDefault(p => p.Name.EndsWith("GUID"))?.Name;
+            if (IsAdded && guid != null && Get(guid) == null) Set(guid, Guid.NewGuid());
             using (var command = connection.CreateCommand())
             {
                 var columns = Modified.Where(c => Values.ContainsKey(c)).ToList();

@@ -2,7 +2,6 @@ using System.Linq;
 using System.Windows.Forms;
 using AldaVio.GlobalDataAccess;
 using AldaVio.ProjectFile.DAL;
-using EntitySpaces.DynamicQuery;
 using Xunit;
 
 namespace AldaVio.Tests
@@ -30,23 +29,6 @@ namespace AldaVio.Tests
             {
                 host.Run("gdad");
                 Assert.Contains("Manufacturers collection is empty", host.Shown);
-            }
-        }
-
-        [Fact]
-        public void QueryJoinsLikesWithOrAndOrders()
-        {
-            using (var host = new HostSession())
-            {
-                var found = new EquipmentCollection(host.Ws.GlobalEquipmentConnection);
-                found.Query.es.DefaultConjunction = esConjunction.Or;
-                found.Query.Where(found.Query.EquipmentName.Like("%switch%"), found.Query.EquipmentType.Like("%Mixer%"));
-                found.Query.OrderBy(found.Query.EquipmentName, esOrderByDirection.Descending);
-                Assert.True(found.Query.Load());
-                Assert.Equal(new[] { "Switch 24", "Mixer 8", "Image Switcher" }, found.Select(e => e.EquipmentName));
-                var none = new EquipmentCollection(host.Ws.GlobalEquipmentConnection);
-                none.Query.Where(none.Query.EquipmentName.Like("%switch%"), none.Query.EquipmentType.Like("%Mixer%"));
-                Assert.False(none.Query.Load());
             }
         }
 

@@ -152,6 +152,15 @@ namespace AldaVio.Tests
                 HostSession.DoubleClick(tree, tree.Nodes["Project Systems"].Nodes[1]);
                 var grid = host.Ws.MainForm.MdiChildren.Single(f => f.Text == "Database - Systems").Controls.OfType<DataGridView>().Single();
                 Assert.Equal("SW-01", grid.CurrentCell.Value);
+
+                host.Run("open Riser.dwg");
+                host.Ws.ActiveDrawingForm.Select("1", "2");
+                host.Run("link");
+                host.Run("testpda");
+                tree = Search(panel, "-");
+                Assert.Equal("C-1", Found(tree, "Project Cables").First());
+                Assert.Equal(new[] { "C-1", "C-103" }, Found(tree, "Unassigned Cables"));
+                Assert.Contains(Found(tree, "Project Systems"), s => s.StartsWith("MyName-"));
             }
         }
     }
