@@ -346,6 +346,7 @@ namespace AldaVio
             ribbonStatusBar1.ItemLinks.Add(new BarButtonItem { Caption = "Ready" });
             ribbonStatusBar1.ItemLinks.Add(new BarButtonItem { Caption = "Mode: " + ws.AppMode });
             MdiChildActivate += (s, e) => TheTabManager.RaiseSelectedPageChanged(this);
+            Controls.OfType<MdiClient>().Single().ControlRemoved += (s, e) => TheTabManager.RaiseSelectedPageChanged(this);
         }
 
         public CommandLine CommandLine { get; }

@@ -68,6 +68,9 @@ namespace AldaVio.Tests
 
                 host.Run("dxe1");
                 Assert.False(favorites.Enabled);
+                host.Ws.MainForm.MdiChildren.Single(f => f.Text == "A Test DXforms MDI Child Form").Close();
+                Application.DoEvents();
+                Assert.True(favorites.Enabled);
             }
         }
 
