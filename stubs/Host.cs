@@ -213,6 +213,20 @@ namespace AldaVio
         /// Before, a new project cable from the first to the second system numbered by the cable
         /// rule, then After.
         /// </summary>
+        /// <summary>The built-in layout: makes the active drawing's named layout its active one and redraws its window.</summary>
+        public void ShowLayout(string name)
+        {
+            if (!Commands.IsActiveDrawing(this, true)) return;
+            var layout = ActiveDrawing.LayOuts.FirstOrDefault(l => l.Name == name);
+            if (layout == null)
+            {
+                MessageBox.Show("The drawing has no layout " + name);
+                return;
+            }
+            ActiveDrawing.ActiveLayOut = layout;
+            ActiveDrawing.Redraw(true);
+        }
+
         public void LinkPointers()
         {
             if (!Commands.IsActiveDrawing(this, true) || !Commands.IsActiveProject(this, true)) return;
@@ -397,6 +411,7 @@ namespace AldaVio
                 case "open": ws.OpenDrawing(argument); break;
                 case "openproject": ws.OpenProject(argument); break;
                 case "link": ws.LinkPointers(); break;
+                case "layout": ws.ShowLayout(argument); break;
                 default:
                     if (!ws.Commands.Run(ws, line)) AppendHistory("Unknown command: " + line);
                     break;

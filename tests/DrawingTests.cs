@@ -43,16 +43,22 @@ namespace AldaVio.Tests
             {
                 host.Run("tbf");
                 Assert.Equal("Must have an active drawing", host.Shown.Last());
+                host.Run("layout Sheet1");
+                Assert.Equal("This function requires an active drawing", host.Shown.Last());
                 host.Run("open " + Path.Combine(HostSession.Bin, "sample", "DemoProject", "Riser.dwg"));
                 host.Run("Fill Title Blocks");
                 Assert.Equal("This function requires an active project", host.Shown.Last());
                 host.OpenProject();
                 host.Run("open Riser.dwg");
                 host.Run("tbf");
-                var layouts = host.Ws.ActiveDrawing.LayOuts;
+                var figures = host.Ws.ActiveDrawingForm.Controls.OfType<System.Windows.Forms.ListBox>().Single().Items;
+                host.Run("layout Sheet1");
+                host.Run("layout Sheet9");
+                Assert.Equal("The drawing has no layout Sheet9", host.Shown.Last());
                 Assert.Equal("Company=ACME;DWG_Number=Riser;DWG_Number2=Riser;Sheet=Riser.dwg;Address=1 Main St;Address2=Springfield, IL 62701 - 555-0100",
-                    Attributes(layouts.Single(l => !l.IsModel).Entities.OfType<vdInsert>().Single()));
-                Assert.Equal("Company=;Sheet=", Attributes(layouts.Single(l => l.IsModel).Entities.OfType<vdInsert>().Single(i => i.Block.Name.Contains("ANSI"))));
+                    Attributes(figures.OfType<vdInsert>().Single()));
+                host.Run("layout Model");
+                Assert.Equal("Company=;Sheet=", Attributes(figures.OfType<vdInsert>().Single(i => i.Block.Name.Contains("ANSI"))));
             }
         }
     }
