@@ -208,11 +208,6 @@ namespace AldaVio
         public event BeforeLinkPointersDelegate ActiveDrawingBeforeLinkPointer;
         public event AfterLinkPointersDelegate ActiveDrawingAfterLinkPointer;
 
-        /// <summary>
-        /// Links the two selected pointers of the active drawing (inserts with a SYSNAME attribute):
-        /// Before, a new project cable from the first to the second system numbered by the cable
-        /// rule, then After.
-        /// </summary>
         /// <summary>The built-in layout: makes the active drawing's named layout its active one and redraws its window.</summary>
         public void ShowLayout(string name)
         {
@@ -227,6 +222,11 @@ namespace AldaVio
             ActiveDrawing.Redraw(true);
         }
 
+        /// <summary>
+        /// Links the two selected pointers of the active drawing (inserts with a SYSNAME attribute):
+        /// Before, a new project cable from the first to the second system numbered by the cable
+        /// rule, then After.
+        /// </summary>
         public void LinkPointers()
         {
             if (!Commands.IsActiveDrawing(this, true) || !Commands.IsActiveProject(this, true)) return;
