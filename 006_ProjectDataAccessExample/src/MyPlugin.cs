@@ -65,10 +65,8 @@ namespace ProjectDataAccessExample
 
             if (collection.LoadAll())
             {
-                // The count shown is from the workspace's own DataAccess collection, not from the
-                // collection just loaded, so the two numbers can differ.
                 MessageBox.Show(String.Format("Project Systems Collection contains {0} records",
-                    ws.DataAccess.SystemsCollection.Count.ToString()));
+                    collection.Count.ToString()));
 
                 foreach (AldaVio.ProjectFile.DAL.Systems s in collection)
                 {
