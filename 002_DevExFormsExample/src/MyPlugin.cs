@@ -92,7 +92,7 @@ namespace DevExFormsExample
         {
             // Opened with ShowDialog, so the command blocks until the dialog closes, and a second
             // dialog cannot be opened while it is up.
-            Form2 F2 = new Form2();
+            using Form2 F2 = new Form2();
             F2.Icon = ws.ProgramIcon;
             F2.Text = AldaVio.Translation.xlate.TR("A Test DXforms Dialog"); ;
             F2.StartPosition = FormStartPosition.CenterScreen;
