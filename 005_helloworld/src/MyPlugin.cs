@@ -49,7 +49,7 @@ namespace hello_world {
         {
             MessageBox.Show("Hello World!");
 
-            Form1 frm = new Form1();
+            using Form1 frm = new Form1();
             // Modal, so the history line is only written after the dialog closes.
             frm.ShowDialog();
             
