@@ -57,7 +57,7 @@ namespace DevExpress.XtraBars
 
     public class BarManager { }
 
-    public class BarItem
+    public class BarItem : System.ComponentModel.Component
     {
         public string Caption { get; set; }
         public string Name { get; set; }

@@ -162,6 +162,7 @@ namespace FavoritesDemo
                     // enumerated again after being changed. Removing the earlier link keeps the
                     // menu from collecting one duplicate entry each time it is queried.
                     cm.ItemLinks.Remove(bil);
+                    bbi.Dispose();
                     break;
                 }
             }
@@ -170,8 +171,8 @@ namespace FavoritesDemo
             buttonItem = new DevExpress.XtraBars.BarButtonItem(cm.Manager, itemText);
             buttonItem.Glyph = FavoritesDemo.Properties.Resources.asterisk;
             cm.ItemLinks.Add(buttonItem);
-            // The handler is attached to the new item each time the menu is built; the removed
-            // item's handler is not detached here.
+            // The handler is attached to the new item each time the menu is built; the item
+            // removed above is disposed, and its handler goes with it.
             buttonItem.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(AddToFavs_ItemClick);
 
             // The item is always added, but stays disabled when nothing is grip-selected, so the
@@ -185,7 +186,7 @@ namespace FavoritesDemo
 
         private void AddToFavs_ItemClick(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
         {
-            frmSelectSwitch fSS = new frmSelectSwitch(workSpace);
+            using frmSelectSwitch fSS = new frmSelectSwitch(workSpace);
             if (System.Windows.Forms.DialogResult.Cancel == fSS.ShowDialog()) return;
 
             string globalFavsDir = fSS.beGlobal.Text;
@@ -200,7 +201,7 @@ namespace FavoritesDemo
             }
 
             // attempt to create
-            if (!Directory.Exists(globalFavsDir))
+            if (fSS.ceGlobal.Checked && !Directory.Exists(globalFavsDir))
             {
                 try
                 {
@@ -212,7 +213,7 @@ namespace FavoritesDemo
                     return;
                 }
             }
-            if (!Directory.Exists(userFavsDir))
+            if (fSS.ceUser.Checked && !Directory.Exists(userFavsDir))
             {
                 try
                 {
@@ -226,7 +227,7 @@ namespace FavoritesDemo
             }
             if (Commands.IsActiveProject(workSpace, false))
             {
-                if (!Directory.Exists(projFavsDir))
+                if (fSS.ceProject.Checked && !Directory.Exists(projFavsDir))
                 {
                     try
                     {
@@ -278,7 +279,7 @@ namespace FavoritesDemo
                         // disk.
                         if (dr == System.Windows.Forms.DialogResult.Cancel)return;
 
-                        frmInput fInput = new frmInput("Select New File Name", "Enter a new name for the file. You may click the [...] button to choose.", savePath);
+                        using frmInput fInput = new frmInput("Select New File Name", "Enter a new name for the file. You may click the [...] button to choose.", savePath);
                         if (System.Windows.Forms.DialogResult.Cancel == fInput.ShowDialog()) return;
                         savePath= fInput.EditValue;
                     }
@@ -302,7 +303,7 @@ namespace FavoritesDemo
                         if (dr == System.Windows.Forms.DialogResult.Yes) break;
                         if (dr == System.Windows.Forms.DialogResult.Cancel) return;
 
-                        frmInput fInput = new frmInput("Select New File Name", "Enter a new name for the file. You may click the [...] button to choose.", savePath);
+                        using frmInput fInput = new frmInput("Select New File Name", "Enter a new name for the file. You may click the [...] button to choose.", savePath);
                         if (System.Windows.Forms.DialogResult.Cancel == fInput.ShowDialog()) return;
                         savePath = fInput.EditValue;
                     }
@@ -329,7 +330,7 @@ namespace FavoritesDemo
                         if (dr == System.Windows.Forms.DialogResult.Yes) break;
                         if (dr == System.Windows.Forms.DialogResult.Cancel) return;
 
-                        frmInput fInput = new frmInput("Select New File Name", "Enter a new name for the file. You may click the [...] button to choose.", savePath);
+                        using frmInput fInput = new frmInput("Select New File Name", "Enter a new name for the file. You may click the [...] button to choose.", savePath);
                         if (System.Windows.Forms.DialogResult.Cancel == fInput.ShowDialog()) return;
                         savePath = fInput.EditValue;
                     }
