@@ -14,7 +14,7 @@ namespace AldaVio.Search
 
         public void Add(SearchResult res)
         {
-            this.List.Add((object)res);
+            this.List.Add(res);
         }
         /// <summary>
         /// A bad index only shows a message box, so callers get no exception.
