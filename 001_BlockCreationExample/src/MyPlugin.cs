@@ -105,7 +105,7 @@ namespace BlockCreationExample
         
 
             //Create the block in the drawing
-            VectorDraw.Professional.vdFigures.vdInsert blockInser =
+            VectorDraw.Professional.vdFigures.vdInsert blockInsert =
                 cb.CreateBlockInDrawing(
                 true,
                 new VectorDraw.Geometry.gPoint(0, 0, 0),
